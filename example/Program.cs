@@ -128,7 +128,6 @@ public static class Program
         while ((line = Console.ReadLine()) != null)
         {
             string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            float dx = 0, dy = 0;
             switch (words.FirstOrDefault())
             {
                 case "frames" when words.Length == 2 && int.TryParse(words[1], out int n):
@@ -137,8 +136,8 @@ public static class Program
                 case "click" when words.Length == 1:
                     scene.Click();
                     break;
-                case "swipe" when words.Length == 3 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out dx)
-                                                   && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out dy):
+                case "swipe" when words.Length == 3 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float dx)
+                                                   && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float dy):
                     scene.Swipe(dx, dy);
                     break;
                 case "hit" when words.Length == 2:
