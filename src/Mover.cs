@@ -168,7 +168,7 @@ public class Mover : MonoBehaviour
             }
             else
             {
-                speed += (float)0.5;
+                speed += 0.5f;
             }
             
             level += 1;

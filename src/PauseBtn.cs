@@ -96,7 +96,7 @@ public class PauseBtn : MonoBehaviour
             // Generate coins
             if (posCoin == 0)
             {
-                Vector3 positionCoin = new Vector3(xValuesCoin[randompos], options[0] - (float)0.1, coinPos);       // Position of a coin
+                Vector3 positionCoin = new Vector3(xValuesCoin[randompos], options[0] - 0.1f, coinPos);             // Position of a coin
                 Instantiate(coin, positionCoin, Quaternion.identity);                                               // Generate coin
             }
             // Generate obstacles, skipping the first one
@@ -125,7 +125,7 @@ public class PauseBtn : MonoBehaviour
             // Generate 50%
             if (UnityEngine.Random.Range(0, 2) == 1)
             {
-                Vector3 positionCoin = new Vector3(xValuesCoin[randompos], options[0] - (float)0.1, coinPos);       // Position of a coin
+                Vector3 positionCoin = new Vector3(xValuesCoin[randompos], options[0] - 0.1f, coinPos);             // Position of a coin
                 Instantiate(coin, positionCoin, Quaternion.identity);                                               // Generate coin
             }
 
@@ -162,29 +162,29 @@ public class PauseBtn : MonoBehaviour
         RandomCoins(xValuesCoin, options, startValue);
 
         // Initiation of 3rd enviroment for 3rd level
-        options[0] = (float)-25.115;
-        options[1] = (float)-25.629;
+        options[0] = -25.115f;
+        options[1] = -25.629f;
         startValue = 250;
         RandomObstacle(xValues, xValuesCoin, options, startValue);
 
         RandomCoins(xValuesCoin, options, startValue);
         // Initiation of 4th enviroment for 4th level
-        options[0] = (float)-53.158;
-        options[1] = (float)-53.672;
+        options[0] = -53.158f;
+        options[1] = -53.672f;
         startValue = 495;
         RandomObstacle(xValues, xValuesCoin, options, startValue);
 
         RandomCoins(xValuesCoin, options, startValue);
         // Initiation of 5th enviroment for 5th level
-        options[0] = (float)-81.925;
-        options[1] = (float)-82.419;
+        options[0] = -81.925f;
+        options[1] = -82.419f;
         startValue = 740;
         RandomObstacle(xValues, xValuesCoin, options, startValue);
 
         RandomCoins(xValuesCoin, options, startValue);
         // Conclusion enviroment
-        options[0] = (float)-131.845;
-        options[1] = (float)-132.359;
+        options[0] = -131.845f;
+        options[1] = -132.359f;
         startValue = 1000;
         RandomObstacle(xValues, xValuesCoin, options, startValue);
 
