@@ -78,16 +78,15 @@ public class PauseBtn : MonoBehaviour
     // Random function which generate varied game enviroment
     public void RandomObstacle(float[] xValues, float[] xValuesCoin, float[] options, int startValue)
     {
-        int temp = startValue;
+        int rowPos = startValue;                                                                                 // Z-axis position of the row and its obstacle
         // Sixteen rows spaced 12 apart: from startValue 0 the obstacles sit at z 12..192 and coins
         // 4 units before each.
         for (int i = 0; i < 16; i++)
         {
-            temp += 12;
+            rowPos += 12;
 
             int randompos = UnityEngine.Random.Range(0, 2);
-            int realPos = temp;                                                                                  // Z-axis position of obstacle
-            int coinPos = realPos - 4;                                                                           // z-axis position of coin
+            int coinPos = rowPos - 4;                                                                            // z-axis position of coin
             int posCoin = UnityEngine.Random.Range(0, 2);
             // posCoin becomes 0 or 1 in the left lane and 2 or 3 in the right, so a coin appears
             // only in the left lane, half the time, in the row where the obstacle is also in the
@@ -102,7 +101,7 @@ public class PauseBtn : MonoBehaviour
             // Generate obstacles, skipping the first one
             if (i != 0)
             {
-                Vector3 position = new Vector3(xValues[randompos], options[1], realPos);                             // Position of a obstacle
+                Vector3 position = new Vector3(xValues[randompos], options[1], rowPos);                              // Position of a obstacle
                 Instantiate(obstacle[randonBlock], position, Quaternion.identity);                                  // Generate obstacle
             }
         }
@@ -113,15 +112,15 @@ public class PauseBtn : MonoBehaviour
     // Use for gernerate coins, when obstacles don't generated
     public void RandomCoins(float[] xValuesCoin, float[] options, int startValue)
     {
-        int temp = startValue;
+        int rowPos = startValue;                                                                                 // Z-axis position of the row
         for (int i = 0; i < 16; i++)
         {
-            temp += 12;
+            rowPos += 12;
 
             int randompos = UnityEngine.Random.Range(0, 2);
             // Coins from this pass sit 8 units before each row, between the ones RandomObstacle
             // places 4 units before.
-            int coinPos = temp - 8;
+            int coinPos = rowPos - 8;
             // Generate 50%
             if (UnityEngine.Random.Range(0, 2) == 1)
             {
