@@ -197,15 +197,15 @@ public class PauseBtn : MonoBehaviour
     // The function removes all stacks and coins
     public void DestroyAll()
     {
-        GameObject[] go1 = GameObject.FindGameObjectsWithTag("GrowingObstacle");
-        GameObject[] go2 = GameObject.FindGameObjectsWithTag("Scores");
-        foreach(GameObject go3 in go1)
+        GameObject[] obstacles = GameObject.FindGameObjectsWithTag("GrowingObstacle");
+        GameObject[] coins = GameObject.FindGameObjectsWithTag("Scores");
+        foreach(GameObject go in obstacles)
         {
-            Destroy(go3);
+            Destroy(go);
         }
-        foreach(GameObject go3 in go2)
+        foreach(GameObject go in coins)
         {
-            Destroy(go3);
+            Destroy(go);
         }
     }
 
