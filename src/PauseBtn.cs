@@ -23,7 +23,7 @@ public class PauseBtn : MonoBehaviour
     public Material[] skyMaterials;                         // Array of materials for skybox
     public Material[] floorMaterials;                       // Array of materials for floor
     public GameObject coin;                                 // Game object template for coins
-    private int randonBlock;                                // Random index for game objects, materials and skybox materials
+    private int randomBlock;                                // Random index for game objects, materials and skybox materials
 
     // Use this for initialization
     private void Start()
@@ -102,7 +102,7 @@ public class PauseBtn : MonoBehaviour
             if (i != 0)
             {
                 Vector3 position = new Vector3(xValues[randompos], options[1], rowPos);                              // Position of a obstacle
-                Instantiate(obstacle[randonBlock], position, Quaternion.identity);                                  // Generate obstacle
+                Instantiate(obstacle[randomBlock], position, Quaternion.identity);                                  // Generate obstacle
             }
         }
 
@@ -150,9 +150,9 @@ public class PauseBtn : MonoBehaviour
 
         // Index 0 of the sky and floor material arrays is never picked, and the obstacle array
         // must hold at least four entries.
-        randonBlock = UnityEngine.Random.Range(1, 4);                       // Random front of obstacles were made for back of all elements
-        RenderSettings.skybox = skyMaterials[randonBlock];                  // Set new sky material
-        ChangeFloorMaretials(randonBlock);                                  // Set new floor material
+        randomBlock = UnityEngine.Random.Range(1, 4);                       // Random front of obstacles were made for back of all elements
+        RenderSettings.skybox = skyMaterials[randomBlock];                  // Set new sky material
+        ChangeFloorMaretials(randomBlock);                                  // Set new floor material
 
         // Initiation of 1st enviroment for 1st level
         RandomObstacle(xValues, xValuesCoin, options, startValue);
@@ -212,8 +212,8 @@ public class PauseBtn : MonoBehaviour
     // The function puts a material on each floor
     public void ChangeFloorMaretials(int number)
     {
-        GameObject[] flors = GameObject.FindGameObjectsWithTag("Floor");
-        foreach (GameObject floor in flors)
+        GameObject[] floors = GameObject.FindGameObjectsWithTag("Floor");
+        foreach (GameObject floor in floors)
         {
             floor.GetComponent<Renderer>().material = floorMaterials[number];
         }
